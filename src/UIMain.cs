@@ -1,0 +1,12 @@
+using ProtoCode;
+using ProtoBuf;
+using UnityEngine;
+using com.ootii.Messages;
+
+/// <summary>
+/// Empty MonoBehaviour; it has no fields and no methods.
+/// </summary>
+public class UIMain : MonoBehaviour
+{
+
+}

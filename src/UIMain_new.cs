@@ -1,0 +1,11 @@
+using ProtoCode;
+using ProtoBuf;
+using UnityEngine;
+using com.ootii.Messages;
+
+/// <summary>
+/// Empty MonoBehaviour; it has no fields and no methods.
+/// </summary>
+public class UIMain_new : MonoBehaviour
+{
+}
