@@ -1,5 +1,4 @@
 using UnityEngine;
-using EvroLio.AssetBundles;
 using ProtoBuf;
 using ProtoCode;
 using UnityEngine.UI;

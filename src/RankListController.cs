@@ -4,7 +4,6 @@ using System.Collections.Generic;  //for list<> , if not , it maybe an error of 
 using EnhancedUI.EnhancedScroller;
 using ProtoBuf;
 using ProtoCode;
-using EvroLio.AssetBundles;
 using UnityEngine.SceneManagement;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using ProtoCode;
 using ProtoBuf;
 using UnityEngine;
-using com.ootii.Messages;
 
 /// <summary>
 /// Empty MonoBehaviour; it has no fields and no methods.

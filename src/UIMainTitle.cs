@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using UnityEngine.UI;
-using EvroLio.AssetBundles;
 
 /// <summary>
 /// Main-screen title; the rank panel starts hidden and replaces this title when the rank button is

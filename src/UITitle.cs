@@ -1,9 +1,7 @@
 using ProtoCode;
 using ProtoBuf;
 using UnityEngine;
-using com.ootii.Messages;
 using EvroLio;
-using UnityEngine.Advertisements;
 
 /// <summary>
 /// Title screen: shows the profile, the currency and the preview model, and moves between the lobby

@@ -623,8 +623,300 @@ namespace ProtoCode {
       { return pb::Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
   }
 
+  [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"RoleInfo")]
+  public class RoleInfo : pb::IExtensible {
+    public RoleInfo() {}
+
+    private string _nickName;
+    [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"nickName", DataFormat = global::ProtoBuf.DataFormat.Default)]
+    public string nickName {
+      get { return _nickName; }
+      set { _nickName = value; }
+    }
+
+    private string _headIcon;
+    [global::ProtoBuf.ProtoMember(2, IsRequired = true, Name = @"headIcon", DataFormat = global::ProtoBuf.DataFormat.Default)]
+    public string headIcon {
+      get { return _headIcon; }
+      set { _headIcon = value; }
+    }
+
+    private string _headFrame;
+    [global::ProtoBuf.ProtoMember(3, IsRequired = true, Name = @"headFrame", DataFormat = global::ProtoBuf.DataFormat.Default)]
+    public string headFrame {
+      get { return _headFrame; }
+      set { _headFrame = value; }
+    }
+
+    private string _modelID;
+    [global::ProtoBuf.ProtoMember(4, IsRequired = true, Name = @"modelID", DataFormat = global::ProtoBuf.DataFormat.Default)]
+    public string modelID {
+      get { return _modelID; }
+      set { _modelID = value; }
+    }
+    private pb::IExtension extensionObject;
+    pb::IExtension pb::IExtensible.GetExtensionObject(bool createIfMissing)
+      { return pb::Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+  }
+
+  [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"RankInfo")]
+  public class RankInfo : pb::IExtensible {
+    public RankInfo() {}
+
+    private int _rank;
+    [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"rank", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int rank {
+      get { return _rank; }
+      set { _rank = value; }
+    }
+
+    private string _nickName;
+    [global::ProtoBuf.ProtoMember(2, IsRequired = true, Name = @"nickName", DataFormat = global::ProtoBuf.DataFormat.Default)]
+    public string nickName {
+      get { return _nickName; }
+      set { _nickName = value; }
+    }
+
+    private int _var;
+    [global::ProtoBuf.ProtoMember(3, IsRequired = true, Name = @"var", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int var {
+      get { return _var; }
+      set { _var = value; }
+    }
+    private pb::IExtension extensionObject;
+    pb::IExtension pb::IExtensible.GetExtensionObject(bool createIfMissing)
+      { return pb::Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+  }
+
+  [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"C2SQueryRank")]
+  public class C2SQueryRank : pb::IExtensible {
+    public C2SQueryRank() {}
+
+    private int _type;
+    [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"type", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int type {
+      get { return _type; }
+      set { _type = value; }
+    }
+    private pb::IExtension extensionObject;
+    pb::IExtension pb::IExtensible.GetExtensionObject(bool createIfMissing)
+      { return pb::Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+  }
+
+  [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"S2CQueryRank")]
+  public class S2CQueryRank : pb::IExtensible {
+    public S2CQueryRank() {}
+
+    private int _rank;
+    [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"rank", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int rank {
+      get { return _rank; }
+      set { _rank = value; }
+    }
+
+    private int _var;
+    [global::ProtoBuf.ProtoMember(2, IsRequired = true, Name = @"var", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int var {
+      get { return _var; }
+      set { _var = value; }
+    }
+
+    private int _maxRank;
+    [global::ProtoBuf.ProtoMember(3, IsRequired = true, Name = @"maxRank", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int maxRank {
+      get { return _maxRank; }
+      set { _maxRank = value; }
+    }
+
+    private int _lastRank;
+    [global::ProtoBuf.ProtoMember(4, IsRequired = true, Name = @"lastRank", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int lastRank {
+      get { return _lastRank; }
+      set { _lastRank = value; }
+    }
+
+    private int _awardState;
+    [global::ProtoBuf.ProtoMember(5, IsRequired = true, Name = @"awardState", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int awardState {
+      get { return _awardState; }
+      set { _awardState = value; }
+    }
+
+    private int _resetTime;
+    [global::ProtoBuf.ProtoMember(6, IsRequired = true, Name = @"resetTime", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int resetTime {
+      get { return _resetTime; }
+      set { _resetTime = value; }
+    }
+    
+    private readonly global::System.Collections.Generic.List<ProtoCode.RankInfo> _ranksInfos = new global::System.Collections.Generic.List<ProtoCode.RankInfo>();
+    [global::ProtoBuf.ProtoMember(7, Name = @"ranksInfos", DataFormat = global::ProtoBuf.DataFormat.Default)]
+    public global::System.Collections.Generic.List<ProtoCode.RankInfo> ranksInfos {
+      get { return _ranksInfos; }
+    }
+    private pb::IExtension extensionObject;
+    pb::IExtension pb::IExtensible.GetExtensionObject(bool createIfMissing)
+      { return pb::Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+  }
+
+  [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"C2SGetRankAward")]
+  public class C2SGetRankAward : pb::IExtensible {
+    public C2SGetRankAward() {}
+
+    private int _type;
+    [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"type", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int type {
+      get { return _type; }
+      set { _type = value; }
+    }
+    private pb::IExtension extensionObject;
+    pb::IExtension pb::IExtensible.GetExtensionObject(bool createIfMissing)
+      { return pb::Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+  }
+
+  [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"S2CGetRankAward")]
+  public class S2CGetRankAward : pb::IExtensible {
+    public S2CGetRankAward() {}
+
+    private int _gold;
+    [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"gold", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int gold {
+      get { return _gold; }
+      set { _gold = value; }
+    }
+    private pb::IExtension extensionObject;
+    pb::IExtension pb::IExtensible.GetExtensionObject(bool createIfMissing)
+      { return pb::Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+  }
+
+  [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"C2SGetPlayerBattlesInfo")]
+  public class C2SGetPlayerBattlesInfo : pb::IExtensible {
+    public C2SGetPlayerBattlesInfo() {}
+    private pb::IExtension extensionObject;
+    pb::IExtension pb::IExtensible.GetExtensionObject(bool createIfMissing)
+      { return pb::Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+  }
+
+  [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"S2CGetPlayerBattlesInfo")]
+  public class S2CGetPlayerBattlesInfo : pb::IExtensible {
+    public S2CGetPlayerBattlesInfo() {}
+
+    private int _sumRoundNum;
+    [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"sumRoundNum", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int sumRoundNum {
+      get { return _sumRoundNum; }
+      set { _sumRoundNum = value; }
+    }
+
+    private int _winNum;
+    [global::ProtoBuf.ProtoMember(2, IsRequired = true, Name = @"winNum", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int winNum {
+      get { return _winNum; }
+      set { _winNum = value; }
+    }
+
+    private int _killNum;
+    [global::ProtoBuf.ProtoMember(3, IsRequired = true, Name = @"killNum", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int killNum {
+      get { return _killNum; }
+      set { _killNum = value; }
+    }
+
+    private int _maxKillNum;
+    [global::ProtoBuf.ProtoMember(4, IsRequired = true, Name = @"maxKillNum", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int maxKillNum {
+      get { return _maxKillNum; }
+      set { _maxKillNum = value; }
+    }
+    private pb::IExtension extensionObject;
+    pb::IExtension pb::IExtensible.GetExtensionObject(bool createIfMissing)
+      { return pb::Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+  }
+
+  [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"C2SChangeServerID")]
+  public class C2SChangeServerID : pb::IExtensible {
+    public C2SChangeServerID() {}
+
+    private int _serverID;
+    [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"serverID", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int serverID {
+      get { return _serverID; }
+      set { _serverID = value; }
+    }
+
+    private string _photonStr;
+    [global::ProtoBuf.ProtoMember(2, IsRequired = true, Name = @"photonStr", DataFormat = global::ProtoBuf.DataFormat.Default)]
+    public string photonStr {
+      get { return _photonStr; }
+      set { _photonStr = value; }
+    }
+    private pb::IExtension extensionObject;
+    pb::IExtension pb::IExtensible.GetExtensionObject(bool createIfMissing)
+      { return pb::Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+  }
+
+  [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"S2CChangeServerID")]
+  public class S2CChangeServerID : pb::IExtensible {
+    public S2CChangeServerID() {}
+
+    private string _photonStr;
+    [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"photonStr", DataFormat = global::ProtoBuf.DataFormat.Default)]
+    public string photonStr {
+      get { return _photonStr; }
+      set { _photonStr = value; }
+    }
+    private pb::IExtension extensionObject;
+    pb::IExtension pb::IExtensible.GetExtensionObject(bool createIfMissing)
+      { return pb::Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+  }
+
+  [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"C2SGetCurrentRank")]
+  public class C2SGetCurrentRank : pb::IExtensible {
+    public C2SGetCurrentRank() {}
+
+    private int _type;
+    [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"type", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int type {
+      get { return _type; }
+      set { _type = value; }
+    }
+    private pb::IExtension extensionObject;
+    pb::IExtension pb::IExtensible.GetExtensionObject(bool createIfMissing)
+      { return pb::Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+  }
+
+  [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"S2CGetCurrentRank")]
+  public class S2CGetCurrentRank : pb::IExtensible {
+    public S2CGetCurrentRank() {}
+
+    private int _type;
+    [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"type", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int type {
+      get { return _type; }
+      set { _type = value; }
+    }
+    
+    private readonly global::System.Collections.Generic.List<ProtoCode.RankInfo> _rank = new global::System.Collections.Generic.List<ProtoCode.RankInfo>();
+    [global::ProtoBuf.ProtoMember(2, Name = @"rank", DataFormat = global::ProtoBuf.DataFormat.Default)]
+    public global::System.Collections.Generic.List<ProtoCode.RankInfo> rank {
+      get { return _rank; }
+    }
+    private pb::IExtension extensionObject;
+    pb::IExtension pb::IExtensible.GetExtensionObject(bool createIfMissing)
+      { return pb::Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+  }
+
   #endregion
+  #region Enums
+    [global::ProtoBuf.ProtoContract(Name=@"EnumTopType")]
+    public enum EnumTopType
+    {
+            
+      [global::ProtoBuf.ProtoEnum(Name=@"EnumTopType_KILL")]
+      EnumTopType_KILL = 1
+    }
   
+  #endregion
 }
 
 #pragma warning restore 1591, 0612, 3021
