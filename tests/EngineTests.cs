@@ -46,15 +46,12 @@ public class EngineTests
     [Fact]
     public void ExampleShowsStartSceneWaitsAndQuits()
     {
-        System.IO.TextWriter console = System.Console.Out;
-        System.IO.StringWriter output = new System.IO.StringWriter();
-        System.Console.SetOut(output);
-        System.Console.SetIn(new System.IO.StringReader("show\nwait 1\nquit\nshow\n"));
+        Boot.Scene();
         float before = Time.time;
-        Program.Main(new string[0]);
-        System.Console.SetOut(console);
-        Assert.Contains("UIRoot/Main/Title/RankButton/Label \"Rank\"", output.ToString());
-        Assert.Single(System.Text.RegularExpressions.Regex.Matches(output.ToString(), "UIRoot/Main\n"));
+        System.Console.SetIn(new System.IO.StringReader("show\nwait 1\nquit\nshow\n"));
+        string output = Boot.Output(() => Program.Main(new string[0]));
+        Assert.Contains("UIRoot/Main/Title/RankButton/Label \"Rank\"", output);
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "UIRoot/Main\n"));
         Assert.InRange(Time.time - before, 1f, 1.1f);
     }
 }
