@@ -81,7 +81,8 @@ public static class Host
     static void Show(Transform t, string path, StringBuilder sb)
     {
         sb.Append(path);
-        string text = t.GetComponent<Text>()?.text ?? t.GetComponent<UILabel>()?.text;
+        UILabel label = t.GetComponent<UILabel>();
+        string text = t.GetComponent<Text>()?.text ?? (label?.alpha > 0 ? label.text : null);
         if (text != null) sb.Append(" \"").Append(text).Append('"');
         if (t.GetComponent<UISprite>() is UISprite sprite) sb.Append(" [").Append(sprite.spriteName).Append(']');
         if (t.GetComponent<Toggle>() is Toggle toggle) sb.Append(toggle.isOn ? " (on)" : " (off)");

@@ -9,6 +9,13 @@ public class MessageCenter : Singleton<MessageCenter>
 {
     private Dictionary<ProtocolCommand, List<Callback_NetMessage_Handle>> observers = new Dictionary<ProtocolCommand, List<Callback_NetMessage_Handle>>();
 
+    protected override void Awake()
+    {
+        base.Awake();
+        // The player's gold takes in the award gold the server pays.
+        addObsever(ProtocolCommand.protobuf_GetRankAward, PlayerData.Instance.CallBack_GetRankAward);
+    }
+
     public void addObsever(ProtocolCommand command, Callback_NetMessage_Handle handle)
     {
         if (!observers.ContainsKey(command))

@@ -58,6 +58,16 @@ public class PlayerData
         OnRefreshPlayerPropCallback?.Invoke();
         OnRefreshPlayerGoldCallback?.Invoke(change);
     }
+
+    /// <summary>
+    /// A claimed rank award: its gold, if any was paid, is added.
+    /// </summary>
+    public void CallBack_GetRankAward(byte[] _msgData)
+    {
+        int gold = SocketManager.ProtoBuf_Deserialize<S2CGetRankAward>(_msgData).gold;
+        if (gold > 0)
+            ChangeGold(gold);
+    }
 }
 
 /// <summary>
