@@ -144,10 +144,10 @@ public static class Scenes
             typeof(TimerManager), typeof(GameLogicManager), typeof(DebugManager), typeof(SoundManager));
         Transform root = Obj("UIRoot", null).transform;
         GameObject uiManagers = Obj("UIManagers", root, typeof(UIManager), typeof(UIMessageBox));
-        Transform main = Obj("Main", root, typeof(UIMain)).transform;
+        Transform main = Obj("Main", root, typeof(UITitle), typeof(UIMain)).transform;
         Transform store = Hidden(Obj("Store", root)).transform;
         Transform rank = Hidden(Obj("Rank", root, typeof(RankListController))).transform;
-        Transform setting = Hidden(Obj("Setting", root)).transform;
+        Transform setting = Hidden(Obj("Setting", root, typeof(PlayerSetting))).transform;
         Transform bind = Hidden(Obj("Bind", root)).transform;
         uiManagers.GetComponent<UIManager>().uiList = new[] { main, store, rank, setting, bind }.Select(t => t.gameObject).ToArray();
 
@@ -155,6 +155,8 @@ public static class Scenes
         messageBox.loading = Hidden(Label("Loading", root, "Loading...").gameObject);
         messageBox.popupRoot = Obj("Popups", root);
         BuildRank(rank.GetComponent<RankListController>());
+        BuildMain(main.GetComponent<UITitle>());
+        BuildSetting(setting.GetComponent<PlayerSetting>());
 
         UIPlayerPropChange goldBar = Add<UIPlayerPropChange>("GoldBar", root);
         goldBar.propNum = Label("Gold", goldBar.transform);
@@ -164,8 +166,67 @@ public static class Scenes
         UIMainTitle title = Add<UIMainTitle>("Title", main);
         title.RankButton = Button("RankButton", title.transform, title.ClickRankButton, "IDS_BTN_RANK").GetComponent<Button>();
         title.UIRank = rank.gameObject;
+    }
 
-        Avatar("Avatar", setting);
+    static void BuildMain(UITitle ui)
+    {
+        Transform t = ui.transform, r = (ui.mainRoot = Obj("Root", t)).transform;
+        (ui.playerNameLabel, ui.playerLevelLabel, ui.goldNumLabel, ui.diamondsNumLabel) = (Label("Name", r), Label("Level", r), Label("Gold", r), Label("Diamonds", r));
+        (ui.headIcon, ui.headFrame) = (Add<UISprite>("HeadIcon", r), Add<UISprite>("HeadFrame", r));
+        (ui.btnOnLine, ui.btnStore, ui.btnRank, ui.btnHead) = (Label("Online", r, "Online").gameObject, Label("Store", r, "Store").gameObject, Label("Rank", r, "Rank").gameObject, ui.headIcon.gameObject);
+        (ui.languageLabel, ui.photonLabel) = (Label("Language", r, Localization.Get("IDS_NAME_LANGUAGE")), Label("Region", r, Localization.Get("IDS_NAME_REGION")));
+
+        ServerSelection server = Add<ServerSelection>("Server", r);
+        server.serverSpr = Add<UISprite>("Box", server.transform);
+        server.serverSpr.spriteName = "server_box";
+        server.curServerName = Label("Name", server.serverSpr.transform);
+        server.popList = Add<UIPopupList>("List", server.serverSpr.transform);
+        server.popList.onChange = server.GetValue;
+
+        ui.model = Obj("Model", t, typeof(UIDraggableRotate));
+        ui.draggableRotateTarget = ui.model.GetComponent<UIDraggableRotate>();
+        ui.previewModel = Obj("Preview", ui.model.transform);
+        ui.uiLobby = Add<UILobby>("Lobby", t);
+        Label("Caption", ui.uiLobby.transform, "Finding a match, seconds:");
+        ui.uiLobby.matchTimeLabel = Label("Time", ui.uiLobby.transform);
+        ui.uiLobby.btnClose = Label("Close", ui.uiLobby.transform, "Close").gameObject;
+        Hidden(ui.uiLobby.gameObject);
+        ui.uiRoom = Add<UIRoomNew>("Room", t);
+        Label("Caption", ui.uiRoom.transform, "Joining the room");
+        Hidden(ui.uiRoom.gameObject);
+    }
+
+    static void BuildSetting(PlayerSetting setting)
+    {
+        Transform t = setting.transform;
+        PlayerSettingPanel panel = Add<PlayerSettingPanel>("Panel", t);
+        Transform p = panel.transform;
+        panel.PlayerHead = Avatar("Avatar", p).gameObject;
+        GameObject[] texts = new[] { "Level", "Name", "Games", "Wins", "Kills", "AverageKills", "WinRate", "MostKills", "NewName" }.Select(n => Text(n, p).gameObject).ToArray();
+        (panel.PlayerLevel, panel.PlayerName, panel.PlayerTotalGames, panel.PlayerTotalWins, panel.PlayerDefeatNumber) = (texts[0], texts[1], texts[2], texts[3], texts[4]);
+        (panel.PlayerAveragedDefeat, panel.PlayerWinningRate, panel.PlayerMostDefeat, panel.PlayerNewName) = (texts[5], texts[6], texts[7], texts[8]);
+        panel.PlayerMusic = Add<Toggle>("Music", p).gameObject;
+        panel.PlayerMusic.GetComponent<Toggle>().onValueChanged = on => panel.OnChangeMusicToggle();
+        panel.PlayerSound = Add<Toggle>("Sound", p).gameObject;
+        panel.PlayerSound.GetComponent<Toggle>().onValueChanged = on => panel.OnChangeSoundToggle();
+
+        setting.BackButton = Button("Back", t, setting.OnClickBack, "IDS_BTN_RETURN");
+        Button("Change", t, setting.OnClickChangeButton, "IDS_BTN_CHANGE_HEAD");
+        Button("ChangeName", t, setting.OnClickChangeNameButton, "IDS_BTN_CHANGE_NAME");
+        setting.BindPanel = Obj("BindPanel", t);
+        Button("Bind", setting.BindPanel.transform, setting.OnClickBindButton, "IDS_BTN_BIND");
+
+        PlayerSettingChange change = Add<PlayerSettingChange>("ChangePanel", t);
+        setting.ChangePanel = Hidden(change.gameObject);
+        (change.SettingBackButton, change.SettingPanel) = (setting.BackButton, panel.gameObject);
+        Button("Frames", change.transform, change.SetHeadFrame, "IDS_BTN_FRAMES");
+        Button("Heads", change.transform, change.SetHead, "IDS_BTN_HEADS");
+        Button("Back", change.transform, change.BackButton, "IDS_BTN_RETURN");
+        change.HeadFrameScrollView = Obj("FrameList", change.transform);
+        change.HeadScrollView = Hidden(Obj("HeadList", change.transform));
+        change.ConfirmHeadFramePanel = Obj("ConfirmFrame", change.transform);
+        change.ConfirmHeadPanel = Obj("ConfirmHead", change.transform);
+        setting.ChangeNamePanel = Hidden(Text("ChangeNamePanel", t, "", "IDS_BTN_CHANGE_NAME").gameObject);
     }
 
     static PlayerHeadGray Avatar(string name, Transform parent)

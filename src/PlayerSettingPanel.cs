@@ -103,23 +103,23 @@ public class PlayerSettingPanel : MonoBehaviour {
         }
         else
         {
-            temp1 = msg.winNum / (float)msg.sumRoundNum;
+            temp1 = msg.winNum * 100 / (float)msg.sumRoundNum;
         }
        
         // The rate is rounded up, so 1 win in 3 rounds (33.33) shows 34%.
-        PlayerWinningRate.GetComponent<Text>().text = Mathf.Ceil(temp1 * 100).ToString() + "%";
+        PlayerWinningRate.GetComponent<Text>().text = Mathf.Ceil(temp1).ToString() + "%";
         PlayerMostDefeat.GetComponent<Text>().text = msg.maxKillNum.ToString();
         UIMessageBox.Instance.StopLoadingMessage();
     }
 
     public void OnChangeMusicToggle()
     {
-
+        SoundManager.Instance.isMusicOn = PlayerMusic.GetComponent<Toggle>().isOn;
     }
 
     public void OnChangeSoundToggle()
     {
-
+        SoundManager.Instance.isSoundOn = PlayerSound.GetComponent<Toggle>().isOn;
     }
 
     /// <summary>

@@ -30,7 +30,7 @@ public class EngineTests
     public void PlayerHeadGrayGraysAndRestoresAndResetEmptiesPanelsAtFrameEnd()
     {
         Boot.Scene();
-        PlayerHeadGray head = Host.Find("UIRoot").transform.Find("Setting/Avatar").GetComponent<PlayerHeadGray>();
+        PlayerHeadGray head = Host.Find("UIRoot").transform.Find("Setting/Panel/Avatar").GetComponent<PlayerHeadGray>();
         head.SetGrayColor();
         Assert.All(new[] { head.BG, head.HeadFrame, head.Head }, i => Assert.Same(head.UGUI_GARY, i.material));
         head.RecoveryGrayColor();

@@ -70,6 +70,8 @@ namespace GameServer
                     lock (this) switch (command)
                     {
                         case ProtocolCommand.protobuf_EnterLobby:
+                            C2SEnterLobby enter = SocketManager.ProtoBuf_Deserialize<C2SEnterLobby>(body);
+                            Console.WriteLine("EnterLobby: region " + enter.serverID + ", app id " + enter.photonStr);
                             Send(command, new S2CEnterLobby { matchWillTime = data.matchDelay });
                             match = new CancellationTokenSource();
                             CancellationToken token = match.Token;
