@@ -85,6 +85,7 @@ public static class Host
         string text = t.GetComponent<Text>()?.text ?? (label?.alpha > 0 ? label.text : null);
         if (text != null) sb.Append(" \"").Append(text).Append('"');
         if (t.GetComponent<UISprite>() is UISprite sprite) sb.Append(" [").Append(sprite.spriteName).Append(']');
+        if (t.GetComponent<Role>() is Role role && role.roleData != null) sb.Append(" HP ").Append((int)role.roleData.propDict[RolePropKey.Hp]);
         if (t.GetComponent<UIPopupList>() is UIPopupList list) sb.Append(" {").Append(string.Join("|", list.items)).Append('}');
         if (t.GetComponent<Toggle>() is Toggle toggle) sb.Append(toggle.isOn ? " (on)" : " (off)");
         if (t.GetComponent<Button>() is Button button && !button.interactable) sb.Append(" (not interactable)");

@@ -6,6 +6,7 @@ using EnhancedUI.EnhancedScroller;
 using EvroLio.Utils;
 using ProtoCode;
 using UnityEngine;
+using UnityEngine.AI;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -19,6 +20,7 @@ public static class Scenes
     {
         SceneManager.AddScene("Start", BuildStart);
         SceneManager.AddScene("VersionUpdate", BuildVersionUpdate);
+        SceneManager.AddScene("Battle", BuildBattle);
         EngineHost.Build(BuildPrefabs);
         LoadProfile(profileFile);
     }
@@ -86,6 +88,18 @@ public static class Scenes
         (cell.BGno1, cell.BGno2, cell.BGno3, cell.BGnoOther) = (Obj("BG1", c, typeof(Image)), Obj("BG2", c, typeof(Image)), Obj("BG3", c, typeof(Image)), Obj("BG", c, typeof(Image)));
         (cell._rank, cell._name, cell._var, cell._gold) = (Text("Rank", c), Text("Name", c), Text("Score", c), Text("Gold", c));
         Resources.AddPrefab("Prefabs/UI/RankCell", cell.gameObject);
+
+        PlayerActor player = Role<PlayerActor>("Player");
+        player.gameObject.AddComponent<PhotonView>();
+        Resources.AddPrefab("Prefabs/Battle/Player", player.gameObject);
+        AIActor bot = Role<AIActor>("Bot");
+        bot.agentObj = Obj("Agent", bot.transform, typeof(NavMeshAgent));
+        bot.agent = bot.agentObj.GetComponent<NavMeshAgent>();
+        Resources.AddPrefab("Prefabs/Battle/Bot", bot.gameObject);
+        Bullet bullet = Add<Bullet>("Bullet", null);
+        BoxCollider shot = bullet.gameObject.AddComponent<BoxCollider>();
+        (shot.isTrigger, shot.size) = (true, new Vector3(0.5f, 0.5f, 0.5f));
+        Resources.AddPrefab("Prefabs/Battle/Bullet", bullet.gameObject);
     }
 
     static void BuildRank(RankListController rank)
@@ -129,6 +143,52 @@ public static class Scenes
         (countDown.day00, countDown.day01, countDown.hour00, countDown.hour01, countDown.min00, countDown.min01, countDown.sec00, countDown.sec01) =
             (digits[0], digits[1], digits[2], digits[3], digits[4], digits[5], digits[6], digits[7]);
         Button("Return", t, rank.OnClickReturn, "IDS_BTN_RETURN");
+    }
+
+    static T Role<T>(string name) where T : Role
+    {
+        T role = Add<T>(name, null);
+        BoxCollider body = role.gameObject.AddComponent<BoxCollider>();
+        (body.center, body.size) = (new Vector3(0, 1, 0), new Vector3(1, 2, 1));
+        role.actor = Add<Actor>("Actor", role.transform);
+        role.roleInfo = Add<RoleInfoBar>("Info", role.transform);
+        (role.roleInfo.nameLabel, role.roleInfo.hpLabel) = (Label("Name", role.roleInfo.transform), Label("HP", role.roleInfo.transform));
+        return role;
+    }
+
+    static void Box(string name, Transform parent, Vector3 pos, Vector3 size, bool? isAir)
+    {
+        GameObject box = Obj(name, parent, typeof(BoxCollider));
+        box.transform.position = pos;
+        (box.GetComponent<BoxCollider>().center, box.GetComponent<BoxCollider>().size) = (new Vector3(0, size.y / 2, 0), size);
+        if (isAir != null) box.AddComponent<Wall>().isAir = isAir.Value;
+    }
+
+    static void BuildBattle()
+    {
+        Transform battle = Obj("Battle", null).transform;
+        GameObject managers = Obj("Managers", battle, typeof(PhotonView), typeof(SkillManager), typeof(PoisonRingManager), typeof(GameMain));
+        GameMain main = managers.GetComponent<GameMain>();
+        main.playerPrefab = ((GameObject)Resources.Load("Prefabs/Battle/Player")).GetComponent<PlayerActor>();
+        main.aiPrefab = ((GameObject)Resources.Load("Prefabs/Battle/Bot")).GetComponent<AIActor>();
+        managers.GetComponent<SkillManager>().bulletPrefab = ((GameObject)Resources.Load("Prefabs/Battle/Bullet")).GetComponent<Bullet>();
+        PoisonRingManager ring = managers.GetComponent<PoisonRingManager>();
+        (ring.bPosSpr, ring.sPosSpr) = (Obj("PoisonRing", battle), Obj("SafeCircle", battle));
+
+        Box("Ground", battle, new Vector3(0, -0.2f, 0), new Vector3(100, 0.2f, 100), null);
+        Box("Wall", battle, new Vector3(0, 0, 6), new Vector3(12, 3, 1), false);
+        Box("Wall2", battle, new Vector3(-8, 0, -4), new Vector3(1, 3, 10), false);
+        Box("GlassWall", battle, new Vector3(8, 0, -4), new Vector3(1, 3, 10), true);
+        Grass grass = Add<Grass>("Grass", battle);
+        (grass.grassID, grass.size, grass.transform.position) = (1, new Vector3(8, 1, 8), new Vector3(-12, 0, 12));
+        (main.roleRoot, main.dropRoot) = (Obj("Roles", battle).transform, Obj("Drops", battle).transform);
+
+        Transform hud = Obj("HUD", battle).transform;
+        (main.killInfoLabel, main.killNumLabel, main.aliveNumLabel) = (Label("KillFeed", hud), Label("Kills", hud), Label("Alive", hud));
+        main.superGodLabel = Label("SuperGod", hud);
+        main.gameOverLabel = Label("GameOver", hud);
+        Hidden(main.superGodLabel.gameObject);
+        Hidden(main.gameOverLabel.gameObject);
     }
 
     static void BuildVersionUpdate()

@@ -196,7 +196,7 @@ public class AIActor : Role {
 						// below zero.
 						EncryptInt lowHp = (EncryptInt)0; // 防止血量为负数
 						roleInfo.RefeshHp(roleData.propDict[RolePropKey.Hp] < lowHp ? lowHp : roleData.propDict[RolePropKey.Hp]);
-						GameMain.Instance.localPlayerActor.AIRefreshHp(roleData.id, roleData.propDict[RolePropKey.Hp] < lowHp ? lowHp : roleData.propDict[RolePropKey.Hp]);
+						GameMain.Instance.localPlayerActor.AIRefreshHp(roleData.id, Singleton<PoisonRingManager>.Instance.bigRingInfoData.hurtValue);
 					}
 				}
 			}
@@ -522,8 +522,6 @@ public class AIActor : Role {
 			}
 			else
 			{
-				// AIRefreshHp sends the damage dealt here, not the remaining HP as in the zone
-				// path.
 				GameMain.Instance.localPlayerActor.AIRefreshHp(roleData.id, finalAtkValue);
 				RefreshHp(finalAtkValue);
 			}

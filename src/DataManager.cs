@@ -13,6 +13,7 @@ public class DataManager : Singleton<DataManager>
     public GlobalConfig CurGlobalConfig;
     public RankAwardList rankAwardList;
     public ItemDataList itemDataList;
+    public SkillInfoList skillInfoList;
 
     protected override void Awake()
     {
@@ -20,9 +21,10 @@ public class DataManager : Singleton<DataManager>
         CurGlobalConfig = new GlobalConfig { table = Load("GlobalConfig") };
         rankAwardList = new RankAwardList { table = Load("RankAward") };
         itemDataList = new ItemDataList { itemDict = Rows<ItemData>(Load("Item")) };
+        skillInfoList = new SkillInfoList { skillDict = Rows<SkillInfoData>(Load("SkillInfo")) };
     }
 
-    private static Hashtable Load(string name)
+    public static Hashtable Load(string name)
     {
         return FCJson.jsonDecode(((TextAsset)EvroLio.ResourceLoader.Load("Data/" + name)).text) as Hashtable;
     }
@@ -78,6 +80,7 @@ public class ItemData
     public string icon;
     public string modelItem;
     public string var2;
+    public int skillID;
 }
 
 public class ItemDataList

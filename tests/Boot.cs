@@ -41,14 +41,19 @@ static class Boot
         }
     }
 
-    /// <summary>What the action prints on the console.</summary>
+    /// <summary>What the action prints on the console and the log.</summary>
     public static string Output(Action action)
     {
-        TextWriter console = Console.Out;
+        TextWriter console = Console.Out, log = Console.Error;
         StringWriter output = new StringWriter();
         Console.SetOut(output);
+        Console.SetError(output);
         try { action(); }
-        finally { Console.SetOut(console); }
+        finally
+        {
+            Console.SetOut(console);
+            Console.SetError(log);
+        }
         return output.ToString();
     }
 }

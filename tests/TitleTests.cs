@@ -72,6 +72,8 @@ public class TitleTests
         Assert.Contains("Photon: joined room " + data.roomName, printed);
         Assert.Equal((0, 1, 6, 5), (data.roomPos, data.roomPlayerCount, data.roomSumNum, data.robotNum));
         Assert.False(Shown("Main/Lobby") || Shown("Main/Root") || Shown("Main/Model"));
+        EngineHost.Step();
+        Assert.NotNull(Host.Find("Battle/Roles/Tester"));
     }
 
     [Fact]
