@@ -55,10 +55,15 @@ public class GameMain : Singleton<GameMain>
         return new Vector3((float)(random.NextDouble() * 2 - 1) * MapHalfSize, 0, (float)(random.NextDouble() * 2 - 1) * MapHalfSize);
     }
 
-    public void RefreshKillNumber()
+    private int LocalKillNum()
     {
         List<string> kills;
-        killNumLabel.text = (killInfoDict.TryGetValue(localPlayerActor.roleData.id, out kills) ? kills.Count : 0).ToString();
+        return killInfoDict.TryGetValue(localPlayerActor.roleData.id, out kills) ? kills.Count : 0;
+    }
+
+    public void RefreshKillNumber()
+    {
+        killNumLabel.text = LocalKillNum().ToString();
     }
 
     /// <summary>
@@ -76,8 +81,7 @@ public class GameMain : Singleton<GameMain>
         isGameOver = true;
         gameOverLabel.text = Localization.Get("IDS_DES_GAME_WIN");
         gameOverLabel.gameObject.SetActive(true);
-        List<string> kills;
-        C2SBattleEnd msg = new C2SBattleEnd { rank = 1, killNum = killInfoDict.TryGetValue(localPlayerActor.roleData.id, out kills) ? kills.Count : 0 };
+        C2SBattleEnd msg = new C2SBattleEnd { rank = 1, killNum = LocalKillNum() };
         SocketManager.Instance.SendMessage(ProtocolCommand.protobuf_BattleEnd, msg);
     }
 
