@@ -41,6 +41,9 @@ static class Boot
         }
     }
 
+    /// <summary>Runs frames until the loading overlay is gone, that is until the request's reply has arrived.</summary>
+    public static void Idle() => Pump(() => Host.Find("UIRoot/Loading") == null);
+
     /// <summary>What the action prints on the console and the log.</summary>
     public static string Output(Action action)
     {

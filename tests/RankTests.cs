@@ -11,7 +11,7 @@ public class RankTests
     {
         Boot.Scene();
         UIManager.Instance.OpenUI(EnumUIType.Rank);
-        Boot.Pump(() => Host.Find("UIRoot/Loading") == null);
+        Boot.Idle();
         return Boot.Get<RankListController>("UIRoot/Rank");
     }
 
@@ -78,12 +78,12 @@ public class RankTests
         Host.Execute("click UIRoot/Rank/TodayKills");
         Assert.Null(Host.Find("UIRoot/Loading"));
         Host.Execute("click UIRoot/Rank/WeekWins");
-        Boot.Pump(() => Host.Find("UIRoot/Loading") == null);
+        Boot.Idle();
         Assert.Equal("Ann1,Bo2", Rows());
         Assert.Equal("No rank", Text("MyRank/Rank"));
         Assert.Equal(new[] { "WinsHeader", "WeekHeader" }, new[] { "KillsHeader", "WinsHeader", "TodayHeader", "WeekHeader" }.Where(h => Host.Find("UIRoot/Rank/" + h) != null));
         Host.Execute("click UIRoot/Rank/TodayKills");
-        Boot.Pump(() => Host.Find("UIRoot/Loading") == null);
+        Boot.Idle();
         Assert.Equal(new[] { "KillsHeader", "TodayHeader" }, new[] { "KillsHeader", "WinsHeader", "TodayHeader", "WeekHeader" }.Where(h => Host.Find("UIRoot/Rank/" + h) != null));
     }
 
@@ -92,12 +92,12 @@ public class RankTests
     {
         RankListController rank = OpenRank();
         Host.Execute("click UIRoot/Rank/WeekKills");
-        Boot.Pump(() => Host.Find("UIRoot/Loading") == null);
+        Boot.Idle();
         int gold = PlayerData.Instance.gold;
         string printed = Boot.Output(() =>
         {
             Host.Execute("click UIRoot/Rank/AwardButton/Claim");
-            Boot.Pump(() => Host.Find("UIRoot/Loading") == null);
+            Boot.Idle();
         });
         Assert.Contains("Analytics: bonus 5000 from Source9", printed);
         Assert.Equal(gold + 5000, PlayerData.Instance.gold);
@@ -117,7 +117,7 @@ public class RankTests
         Assert.Equal((0f, gold + 5000 + ""), (change.alpha, total.text));
 
         rank.OnClickAwardButton();
-        Boot.Pump(() => Host.Find("UIRoot/Loading") == null);
+        Boot.Idle();
         Assert.Equal(gold + 5000, PlayerData.Instance.gold);
     }
 

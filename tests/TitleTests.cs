@@ -8,7 +8,6 @@ using Xunit;
 
 public class TitleTests
 {
-    static void Idle() => Boot.Pump(() => Host.Find("UIRoot/Loading") == null);
     static bool Shown(string path) => Host.Find("UIRoot/" + path) != null;
 
     [Fact]
@@ -48,7 +47,7 @@ public class TitleTests
         {
             Boot.Get<UIEventListener>("UIRoot/Main/Root/Online").onClick(null);
             Assert.True(Shown("Loading"));
-            Idle();
+            Boot.Idle();
         });
         Assert.Contains("EnterLobby: region " + (int)PlayerData.Instance.photonRegion + ", app id " + PlayerData.Instance.photonAppId, printed);
         Assert.Equal("2", Boot.Get<UILabel>("UIRoot/Main/Lobby/Time").text);
@@ -84,7 +83,7 @@ public class TitleTests
             Boot.Scene();
             Host.Execute("click UIRoot/Main/Root/" + button);
             Assert.Equal(new[] { screen }, new[] { "Main", "Store", "Rank", "Setting", "Bind" }.Where(Shown));
-            Idle();
+            Boot.Idle();
         }
     }
 
@@ -93,7 +92,7 @@ public class TitleTests
     {
         Boot.Scene();
         UIManager.Instance.OpenUI(EnumUIType.Setting);
-        Idle();
+        Boot.Idle();
         Assert.True(Shown("Setting/BindPanel"));
         Host.Execute("click UIRoot/Setting/BindPanel/Bind");
         Assert.True(Shown("Bind") && !Shown("Setting"));
@@ -132,7 +131,7 @@ public class TitleTests
         Callback_NetMessage_Handle check = data => loadingAtReply = Shown("Loading");
         MessageCenter.Instance.addObsever(ProtocolCommand.protobuf_GetPlayerBattlesInfo, check);
         Host.Execute("click UIRoot/Main/Root/HeadIcon");
-        Idle();
+        Boot.Idle();
         MessageCenter.Instance.removeObserver(ProtocolCommand.protobuf_GetPlayerBattlesInfo, check);
         Assert.True(loadingAtReply);
         Assert.True(Shown("Setting/Panel/Avatar/HeadFramePanel/frame_gold(Clone)") && Shown("Setting/Panel/Avatar/HeadPanel/head_cat(Clone)"));
@@ -155,7 +154,7 @@ public class TitleTests
     {
         Boot.Scene();
         UIManager.Instance.OpenUI(EnumUIType.Setting);
-        Idle();
+        Boot.Idle();
         Host.Execute("click UIRoot/Setting/Panel/Music");
         Assert.Equal((false, true), (SoundManager.Instance.isMusicOn, SoundManager.Instance.isSoundOn));
         Host.Execute("click UIRoot/Setting/Panel/Sound");
@@ -183,7 +182,7 @@ public class TitleTests
         string printed = Boot.Output(() =>
         {
             Host.Execute("select UIRoot/Main/Root/Server/Box/List " + new[] { "Europe", "America", "Asia" }[(int)other]);
-            Idle();
+            Boot.Idle();
         });
         Assert.Contains("Photon: disconnected", printed);
         Assert.Equal((other, new[] { "eu-app-id", "america-app-id", "asia-app-id" }[(int)other]), (PlayerData.Instance.photonRegion, PlayerData.Instance.photonAppId));
