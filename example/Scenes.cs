@@ -241,7 +241,7 @@ public static class Scenes
         server.serverSpr.spriteName = "server_box";
         server.curServerName = Label("Name", server.serverSpr.transform);
         server.popList = Add<UIPopupList>("List", server.serverSpr.transform);
-        server.popList.onChange = server.GetValue;
+        server.popList.onChange = () => { server.curServerName.text = server.popList.value; server.GetValue(); };
 
         ui.model = Obj("Model", t, typeof(UIDraggableRotate));
         ui.draggableRotateTarget = ui.model.GetComponent<UIDraggableRotate>();

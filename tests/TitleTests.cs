@@ -187,5 +187,6 @@ public class TitleTests
         Assert.Contains("Photon: disconnected", printed);
         Assert.Equal((other, new[] { "eu-app-id", "america-app-id", "asia-app-id" }[(int)other]), (PlayerData.Instance.photonRegion, PlayerData.Instance.photonAppId));
         Assert.Equal((int)other, PlayerPrefs.GetInt("photonRegion"));
+        Assert.Equal(new[] { "Europe", "America", "Asia" }[(int)other], Boot.Get<UILabel>("UIRoot/Main/Root/Server/Box/Name").text);
     }
 }
