@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Text;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -20,12 +19,7 @@ public static class Host
         {
             case "show": return Show();
             case "wait":
-                float seconds = float.Parse(words[1], CultureInfo.InvariantCulture);
-                for (float t = 0; t < seconds - 0.0001f; t += Time.deltaTime)
-                {
-                    EngineHost.Step();
-                    Thread.Sleep((int)(Time.deltaTime * 1000));
-                }
+                EngineHost.Run(float.Parse(words[1], CultureInfo.InvariantCulture), gameSpeed: true);
                 return "";
             case "scene":
                 SceneManager.LoadScene(words[1]);
