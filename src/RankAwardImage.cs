@@ -22,14 +22,19 @@ public class RankAwardImage : MonoBehaviour {
         noaward.SetActive(rank <= 0 || rank > RankLimit);
         hadaward.SetActive(rank > 0 && rank <= RankLimit);
 
-        // Rank text is set for any positive rank, but gold is only looked up within the limit, so
-        // an over-limit rank leaves the old gold text.
+        // A positive rank goes to the texts of the image that is shown; gold is only looked up
+        // within the limit, and an over-limit rank earns none.
         if (rank > 0)
         {
-            awardranktext.text = "No." + rank.ToString();
             if (rank <= RankLimit)
             {
+                awardranktext.text = "No." + rank.ToString();
                 awardgoldtext.text = DataManager.Instance.rankAwardList.GetAwardNum(index, rank).ToString();
+            }
+            else
+            {
+                cantawardranktext.text = "No." + rank.ToString();
+                cantawardgoldtext.text = "0";
             }
         }
     }

@@ -36,8 +36,8 @@ public class UIPlayerPropChange : MonoBehaviour
         else
             propChangeNum.text = "-" + (-(long)changePropNum);
         
-        // Every refresh starts another coroutine; earlier ones are not stopped, so fast updates
-        // can fade early.
+        // Every refresh stops the earlier fade, so the newest change stays for its full second.
+        StopAllCoroutines();
         StartCoroutine(HideChangeProp());
     }
 

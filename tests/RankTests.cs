@@ -134,7 +134,7 @@ public class RankTests
             Assert.Equal(new[] { shown }, new[] { "Claim", "CantClaim", "Claimed" }.Where(b => Host.Find("UIRoot/Rank/AwardButton/" + b) != null));
             Assert.Equal((award, !award, award, !award), (image.AwardImage.activeSelf, image.CantAwardImage.activeSelf, image.hadaward.activeSelf, image.noaward.activeSelf));
         }
-        Assert.Equal(("No.10", "50"), (image.awardranktext.text, image.awardgoldtext.text));
+        Assert.Equal(("No.10", "50", "No.11", "0"), (image.awardranktext.text, image.awardgoldtext.text, image.cantawardranktext.text, image.cantawardgoldtext.text));
     }
 
     [Fact]
