@@ -20,6 +20,7 @@ public class AIActor : Role {
 	public Dictionary<string, AIWeaponData> weaponDataDict = new Dictionary<string, AIWeaponData>();
 	private float attakCDTime = 1f;
 	private string currentUseWeaponID = string.Empty;
+	private static System.Random bulletRandom = new System.Random();  //one generator for every shot's spread
 
 	public Vector3 bulletDir = Vector3.zero;
 	public Vector3 curPos = Vector3.zero;
@@ -328,6 +329,7 @@ public class AIActor : Role {
 						if (weaponDataDict.ContainsKey(currentUseWeaponID) && weaponDataDict[currentUseWeaponID].IsCanShoot())
 						{
 							ReadyOpenFireLoc(-(this.transform.position - nearestRole.transform.position).normalized, weaponDataDict[currentUseWeaponID].sillInfo, Vector3.Distance(this.transform.position, nearestRole.transform.position));
+							GameMain.Instance.localPlayerActor.AIOnOpenFire(this.roleData.id, -(this.transform.position - nearestRole.transform.position).normalized, currentUseWeaponID, Vector3.Distance(this.transform.position, nearestRole.transform.position));
 						}
 					}
 					else
@@ -492,8 +494,8 @@ public class AIActor : Role {
 			float defendIncreaseValue = float.Parse(Singleton<DataManager>.Instance.itemDataList.itemDict[clothid].var2);
 
 			// If the armour breaks, its leftover durability absorbs part of the hit. With absorb
-			// 0.3, hit 100 and durability 50: 100-50+35 = 85 damage, and durability becomes 0.
-			if (roleData.Durability - resultAtkValue * (1 - defendIncreaseValue) < 0)
+			// 0.3, hit 100 and durability 20: 100-20+14 = 94 damage, and durability becomes 0.
+			if (roleData.Durability - resultAtkValue * defendIncreaseValue < 0)
 			{
 				finalAtkValue = resultAtkValue - (int)roleData.Durability + (int)((int)roleData.Durability * (1 - defendIncreaseValue));
 				roleData.Durability = 0;
@@ -810,7 +812,7 @@ public class AIActor : Role {
 		// The spread in degrees grows linearly with distance. With k 0.5, b 2 and distance 10 it
 		// is 7. Next excludes the upper bound, so the angle is a whole number in [-7, 6].
 		int bulletChance = (int)(k * distance + b);
-		float PitchAngle = new System.Random().Next(-bulletChance, bulletChance);
+		float PitchAngle = bulletRandom.Next(-bulletChance, bulletChance);
 		// The deviation is yaw only, about the world up axis.
 		Vector3 finallyDir = Quaternion.AngleAxis(PitchAngle, Vector3.up) * dir;
 		return finallyDir;

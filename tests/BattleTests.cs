@@ -74,8 +74,9 @@ public class BattleTests
         Place(a, 0, -4);
         Place(b, 15, -4);
         a.ResetMaster();
-        EngineHost.Step();
+        string log = Boot.Output(EngineHost.Step);
         Assert.Equal((EnumAIAction.Attack, "rifle"), (a.action, a.actor.curWeaponModel));
+        Assert.Contains("RPC AIOnOpenFireReceive to others (1000, ", log);
         // The spread is k * distance + b degrees at most: 0.5 * 15 + 2.
         Assert.InRange(Math.Acos(a.bulletDir.x) * 180 / Math.PI, 0, 9.01);
         EngineHost.Run(0.2f);
@@ -133,9 +134,12 @@ public class BattleTests
         b.HurtLogic(me, 5, 5);
         Assert.Equal(10, Hp(b));
         b.roleData.propDict[RolePropKey.Hp] = 100;
-        b.roleData.Durability = 50;
+        b.roleData.Durability = 40;
         b.HurtLogic(me, 5, 0);
-        Assert.Equal((15, 0), (Hp(b), (int)b.roleData.Durability));
+        Assert.Equal((30, 10), (Hp(b), (int)b.roleData.Durability));
+        b.roleData.propDict[RolePropKey.Hp] = 100;
+        b.HurtLogic(me, 5, 0);
+        Assert.Equal((3, 0), (Hp(b), (int)b.roleData.Durability));
     }
 
     [Fact]
