@@ -811,10 +811,10 @@ public class AIActor : Role {
 		float b = (float)Singleton<DataManager>.Instance.CurGlobalConfig.getConfig("robot_bullet_angular_deviation_b");
 		// The spread in degrees grows linearly with distance. With k 0.5, b 2 and distance 10 it
 		// is 7. Next excludes the upper bound, so the angle is a whole number in [-7, 6].
-		int bulletChance = (int)(k * distance + b);
-		float PitchAngle = bulletRandom.Next(-bulletChance, bulletChance);
+		int maxDeviationAngle = (int)(k * distance + b);
+		float yawAngle = bulletRandom.Next(-maxDeviationAngle, maxDeviationAngle);
 		// The deviation is yaw only, about the world up axis.
-		Vector3 finallyDir = Quaternion.AngleAxis(PitchAngle, Vector3.up) * dir;
+		Vector3 finallyDir = Quaternion.AngleAxis(yawAngle, Vector3.up) * dir;
 		return finallyDir;
 	}
 }

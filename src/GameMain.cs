@@ -34,7 +34,7 @@ public class GameMain : Singleton<GameMain>
     /// </summary>
     void Start()
     {
-        System.Random random = new System.Random(PlayerData.Instance.randomSpeed);
+        System.Random random = new System.Random(PlayerData.Instance.randomSeed);
         localPlayerActor = Instantiate(playerPrefab, roleRoot);
         localPlayerActor.InitPlayerData(PlayerData.Instance.roomPos + 1, PlayerData.Instance.nickName, RandomPos(random));
         for (int i = 0; i < PlayerData.Instance.robotNum; i++)

@@ -36,7 +36,7 @@ public class PlayerData
     public int roomPlayerCount;
     public int roomSumNum;
     public int robotNum;
-    public int randomSpeed;
+    public int randomSeed;
 
     public event Action<int, int> OnRefreshPlayerInfoCallback;
     public event Action OnRefreshPlayerPropCallback;

@@ -43,9 +43,9 @@ public class PlayerSettingPanel : MonoBehaviour {
         // The loading box stays up until the reply callback stops it, so a lost reply leaves it
         // showing.
         UIMessageBox.Instance.ShowLoadingMessage();
-        C2SGetPlayerBattlesInfo leadBoardReq = new ProtoCode.C2SGetPlayerBattlesInfo();
+        C2SGetPlayerBattlesInfo battlesInfoReq = new ProtoCode.C2SGetPlayerBattlesInfo();
 
-        SocketManager.Instance.SendMessage(ProtocolCommand.protobuf_GetPlayerBattlesInfo, leadBoardReq);
+        SocketManager.Instance.SendMessage(ProtocolCommand.protobuf_GetPlayerBattlesInfo, battlesInfoReq);
     }
 
 
@@ -76,38 +76,38 @@ public class PlayerSettingPanel : MonoBehaviour {
         PlayerTotalWins.GetComponent<Text>().text = msg.winNum.ToString();
         PlayerDefeatNumber.GetComponent<Text>().text = msg.killNum.ToString();
 
-        float temp;
+        float averageDefeat;
         if(msg.sumRoundNum == 0)
         {
-            temp = 0;
+            averageDefeat = 0;
         }
         else
         {
             // The float cast keeps the fraction: 7 kills over 3 rounds gives 2.33, not 2.
-            temp = msg.killNum / (float)msg.sumRoundNum;
+            averageDefeat = msg.killNum / (float)msg.sumRoundNum;
         }
         // A zero average shows as "0" rather than "0.00".
-        if (temp == 0)
+        if (averageDefeat == 0)
         {
             PlayerAveragedDefeat.GetComponent<Text>().text = "0";
         }
         else
         {
-            PlayerAveragedDefeat.GetComponent<Text>().text = temp.ToString("F2");
+            PlayerAveragedDefeat.GetComponent<Text>().text = averageDefeat.ToString("F2");
         }
 
-        float temp1;
+        float winningRate;
         if(msg.sumRoundNum == 0)
         {
-            temp1 = 0;
+            winningRate = 0;
         }
         else
         {
-            temp1 = msg.winNum * 100 / (float)msg.sumRoundNum;
+            winningRate = msg.winNum * 100 / (float)msg.sumRoundNum;
         }
        
         // The rate is rounded up, so 1 win in 3 rounds (33.33) shows 34%.
-        PlayerWinningRate.GetComponent<Text>().text = Mathf.Ceil(temp1).ToString() + "%";
+        PlayerWinningRate.GetComponent<Text>().text = Mathf.Ceil(winningRate).ToString() + "%";
         PlayerMostDefeat.GetComponent<Text>().text = msg.maxKillNum.ToString();
         UIMessageBox.Instance.StopLoadingMessage();
     }

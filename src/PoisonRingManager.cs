@@ -45,7 +45,7 @@ public class PoisonRingManager : Singleton<PoisonRingManager>
         CurScale = rings[0].radius;
         sPosSpr.transform.position = bPosSpr.transform.position;
         // Every client draws the same circles from the match's seed.
-        random = new System.Random(PlayerData.Instance.randomSpeed);
+        random = new System.Random(PlayerData.Instance.randomSeed);
     }
 
     void Update()

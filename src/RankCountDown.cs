@@ -31,7 +31,7 @@ public class RankCountDown : MonoBehaviour {
 
     private void OnTimerBySecond()
     {
-        LaunchProjectile();
+        CountDownOneSecond();
     }
     public void SetCountDownText(int resetTime)
     {
@@ -53,7 +53,7 @@ public class RankCountDown : MonoBehaviour {
         sec01.text = _Time.Second.ToString().PadLeft(2, '0').Substring(1, 1);
     }
 
-    private void LaunchProjectile()
+    private void CountDownOneSecond()
     {
          // Stops at zero, so the display never goes negative.
          if (_Time > new DateTime(0))

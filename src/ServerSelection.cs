@@ -31,22 +31,22 @@ public class ServerSelection : MonoBehaviour
     {
         // Sprite width follows the system language so longer localized names fit; 284 is the
         // default width, and the height is always 50.
-        int num = 284;
+        int spriteWidth = 284;
         string systemLanguge = Utils.GetSystemLanguge();
         transform.localPosition = Vector3.zero;
         if(systemLanguge == "Portuguese" || systemLanguge == "Spanish") 
-            num = 324;
+            spriteWidth = 324;
         else if (systemLanguge == "Vietnamese")
-            num = 306;
+            spriteWidth = 306;
         else if (systemLanguge == "Chinese" || systemLanguge == "ChineseTraditional")
         {
-            num = 120;
+            spriteWidth = 120;
             transform.localPosition = new Vector3(-100, transform.localPosition.y, transform.localPosition.z);
         }
         else if (systemLanguge == "Thai")
-            num = 264;
+            spriteWidth = 264;
 
-        serverSpr.width = num;
+        serverSpr.width = spriteWidth;
         serverSpr.height = 50;
     }
 

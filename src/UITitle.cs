@@ -238,7 +238,7 @@ public class UITitle : MonoBehaviour
         // Robots fill the room: robotCountNum is the room total. For example, 20 total with 3
         // players gives 17 robots.
         PlayerData.Instance.robotNum = PlayerData.Instance.roomSumNum - PlayerData.Instance.roomPlayerCount;
-        PlayerData.Instance.randomSpeed = s2CBattleBegin.randomSeed;
+        PlayerData.Instance.randomSeed = s2CBattleBegin.randomSeed;
         // The room is shown first, then the lobby is closed.
         SetCurrentRoom(true);
         uiLobby.gameObject.SetActive(false);

@@ -9,7 +9,7 @@ public class BattleTests
     static GameMain Battle(int bots)
     {
         Boot.Scene();
-        (PlayerData.Instance.robotNum, PlayerData.Instance.randomSpeed, PlayerData.Instance.roomPos) = (bots, 7, 0);
+        (PlayerData.Instance.robotNum, PlayerData.Instance.randomSeed, PlayerData.Instance.roomPos) = (bots, 7, 0);
         Boot.Scene("Battle");
         Place(GameMain.Instance.localPlayerActor, 0, -45);
         for (int i = 0; i < bots; i++) Place(Bot(i), i % 2 == 0 ? 50 : -50, i * 8 - 20);
