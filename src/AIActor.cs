@@ -499,7 +499,6 @@ public class AIActor : Role {
 			{
 				finalAtkValue = resultAtkValue - (int)roleData.Durability + (int)((int)roleData.Durability * (1 - defendIncreaseValue));
 				roleData.Durability = 0;
-				roleData.Durability = 0;
 			}
 			else
 			{
@@ -630,7 +629,7 @@ public class AIActor : Role {
 		// Three or more kills by one killer trigger the super-god notice on every later kill too.
 		if(GameMain.Instance.killInfoDict[killerID].Count >= 3)
 		{
-			GameMain.Instance.ShowSuperGodInfo(killerID, killName, (int)GameMain.Instance.killInfoDict[killerID].Count);
+			GameMain.Instance.ShowSuperGodInfo(killerID, killName, GameMain.Instance.killInfoDict[killerID].Count);
 		}
 	}
 
@@ -807,14 +806,13 @@ public class AIActor : Role {
 
 	private Vector3 CurrentBulletDir(Vector3 dir, float distance)
 	{
-		float k = (float)Singleton<DataManager>.Instance.CurGlobalConfig.getConfig("robot_bullet_angular_deviation_k");
-		float b = (float)Singleton<DataManager>.Instance.CurGlobalConfig.getConfig("robot_bullet_angular_deviation_b");
+		float k = Singleton<DataManager>.Instance.CurGlobalConfig.getConfig("robot_bullet_angular_deviation_k");
+		float b = Singleton<DataManager>.Instance.CurGlobalConfig.getConfig("robot_bullet_angular_deviation_b");
 		// The spread in degrees grows linearly with distance. With k 0.5, b 2 and distance 10 it
 		// is 7. Next excludes the upper bound, so the angle is a whole number in [-7, 6].
 		int maxDeviationAngle = (int)(k * distance + b);
 		float yawAngle = bulletRandom.Next(-maxDeviationAngle, maxDeviationAngle);
 		// The deviation is yaw only, about the world up axis.
-		Vector3 finallyDir = Quaternion.AngleAxis(yawAngle, Vector3.up) * dir;
-		return finallyDir;
+		return Quaternion.AngleAxis(yawAngle, Vector3.up) * dir;
 	}
 }

@@ -15,7 +15,6 @@ public class PlayerRankInfo : MonoBehaviour {
     public void SetPlayerRankInfo(int playerRank, int playerVar, int index, int RankLimit)
     {
         PlayerNameText.text = PlayerData.Instance.nickName;
-        int RankPlayerCount = (int)DataManager.Instance.CurGlobalConfig.getConfig("rank_player_count");
         if(playerRank > 0)
         {
             PlayerRankText.text = playerRank.ToString();

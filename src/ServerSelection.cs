@@ -62,7 +62,7 @@ public class ServerSelection : MonoBehaviour
         // 0..2.
         curServerName.text = popList.items[(int)PlayerData.Instance.photonRegion];
 		
-        Singleton<MessageCenter>.Instance.addObsever(ProtocolCommand.protobuf_ChangePhotonServer, new Callback_NetMessage_Handle(CallBack_ChangePhotonServer));
+        Singleton<MessageCenter>.Instance.addObsever(ProtocolCommand.protobuf_ChangePhotonServer, CallBack_ChangePhotonServer);
     }
 
     /// <summary>
@@ -99,16 +99,12 @@ public class ServerSelection : MonoBehaviour
     private int GetIndex(string curItem)
     {
         int index = 0;
-        using (var enumerator = popList.items.GetEnumerator())
+        foreach (string item in popList.items)
         {
-            while (enumerator.MoveNext())
-            {
-                var i = enumerator.Current;
-                if(curItem == i)
-                    return index;
+            if(curItem == item)
+                return index;
 
-                index++;
-            }
+            index++;
         }
         // With no match this returns items.Count, one past the last valid index.
         return index;
@@ -117,7 +113,7 @@ public class ServerSelection : MonoBehaviour
     void OnDestroy()
     {
         if (Singleton<MessageCenter>.Instance != null)
-            Singleton<MessageCenter>.Instance.removeObserver(ProtocolCommand.protobuf_ChangePhotonServer, new Callback_NetMessage_Handle(CallBack_ChangePhotonServer));
+            Singleton<MessageCenter>.Instance.removeObserver(ProtocolCommand.protobuf_ChangePhotonServer, CallBack_ChangePhotonServer);
     }
 
 // Update is called once per frame

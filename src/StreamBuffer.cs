@@ -17,7 +17,7 @@ public class StreamBuffer
     /// </summary>
     public StreamBuffer()   
     {
-        mStream = mStream = new MemoryStream();  //初始化流
+        mStream = new MemoryStream();  //初始化流
         bWriter = new BinaryWriter(mStream);
     }
 
@@ -58,8 +58,7 @@ public class StreamBuffer
     {
         // The swap works both ways, so NetworkToHostOrder also gives big-endian output on a
         // little-endian host; for example, 1 is written as bytes 00 00 00 01.
-        int i = IPAddress.NetworkToHostOrder(_value);
-        bWriter.Write(i);
+        bWriter.Write(IPAddress.NetworkToHostOrder(_value));
     }
 
     /// <summary>
@@ -67,8 +66,7 @@ public class StreamBuffer
     /// </summary>
     public void WriteShort(short _value)
     {
-        short i = IPAddress.NetworkToHostOrder(_value);
-        bWriter.Write(i);
+        bWriter.Write(IPAddress.NetworkToHostOrder(_value));
     }
 
     /// <summary>
@@ -76,8 +74,7 @@ public class StreamBuffer
     /// </summary>
     public void WriteLong(long _value)
     {
-        long m = IPAddress.NetworkToHostOrder(_value);
-        bWriter.Write(m);
+        bWriter.Write(IPAddress.NetworkToHostOrder(_value));
     }
 
     /// <summary>
@@ -120,21 +117,18 @@ public class StreamBuffer
 
     public int ReadInt()
     {
-        int value = (IPAddress.NetworkToHostOrder(bReader.ReadInt32()));
-        return value;
+        return IPAddress.NetworkToHostOrder(bReader.ReadInt32());
     }
 
 
     public short ReadShort()
     {
-        short value = (IPAddress.NetworkToHostOrder(bReader.ReadInt16()));
-        return value;
+        return IPAddress.NetworkToHostOrder(bReader.ReadInt16());
     }
 
     public long ReadLong()
     {
-        long value = (IPAddress.NetworkToHostOrder(bReader.ReadInt64()));
-        return value;
+        return IPAddress.NetworkToHostOrder(bReader.ReadInt64());
     }
 
 

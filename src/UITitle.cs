@@ -69,10 +69,10 @@ public class UITitle : MonoBehaviour
         diamondsNumLabel.text = PlayerData.Instance.diamonds.ToString();
         // Network observers live only while the screen is enabled; OnDisable removes each one with
         // a matching delegate.
-        Singleton<MessageCenter>.Instance.addObsever(ProtocolCommand.protobuf_EnterLobby, new Callback_NetMessage_Handle(CallBack_Protobuf_EnterLobby));
-        Singleton<MessageCenter>.Instance.addObsever(ProtocolCommand.protobuf_LeaveLobby, new Callback_NetMessage_Handle(CallBack_Protobuf_LeaveLobby));
-        Singleton<MessageCenter>.Instance.addObsever(ProtocolCommand.protobuf_BattleBegin, new Callback_NetMessage_Handle(CallBack_Protobuf_BattleBegin));
-        Singleton<MessageCenter>.Instance.addObsever(ProtocolCommand.protobuf_GetCurrentRank, new Callback_NetMessage_Handle(CallBack_Protobuf_GetCurrentRank));
+        Singleton<MessageCenter>.Instance.addObsever(ProtocolCommand.protobuf_EnterLobby, CallBack_Protobuf_EnterLobby);
+        Singleton<MessageCenter>.Instance.addObsever(ProtocolCommand.protobuf_LeaveLobby, CallBack_Protobuf_LeaveLobby);
+        Singleton<MessageCenter>.Instance.addObsever(ProtocolCommand.protobuf_BattleBegin, CallBack_Protobuf_BattleBegin);
+        Singleton<MessageCenter>.Instance.addObsever(ProtocolCommand.protobuf_GetCurrentRank, CallBack_Protobuf_GetCurrentRank);
         uiLobby.CloseLobbyCallback += CloseLobbyCallback;
 		AnalyticsWrapper.Instance.OpenPage("UIMain");
         // Clears the old preview before the current role's model is added, so re-enabling never
@@ -80,7 +80,6 @@ public class UITitle : MonoBehaviour
         ClearAllPreviewModel();
         GameObject go = ResourceLoader.Load(Singleton<DataManager>.Instance.itemDataList.GetData(PlayerData.Instance.role_mine.modelID).modelItem) as GameObject;
         GameObject resultGo = NGUITools.AddChild(previewModel, go);
-        PlayerPreview playerPreview = resultGo.GetComponent<PlayerPreview>();
         draggableRotateTarget.target = resultGo.transform;
         headIcon.spriteName = Singleton<DataManager>.Instance.itemDataList.GetData(PlayerData.Instance.role_mine.headIcon).icon;
         // The icon "touxiangkuang_lv0" means no frame, so the frame sprite is hidden.
@@ -112,10 +111,10 @@ public class UITitle : MonoBehaviour
         // during teardown.
         if (Singleton<MessageCenter>.Instance != null )
         {
-            Singleton<MessageCenter>.Instance.removeObserver(ProtocolCommand.protobuf_EnterLobby, new Callback_NetMessage_Handle(CallBack_Protobuf_EnterLobby));
-            Singleton<MessageCenter>.Instance.removeObserver(ProtocolCommand.protobuf_LeaveLobby, new Callback_NetMessage_Handle(CallBack_Protobuf_LeaveLobby));
-            Singleton<MessageCenter>.Instance.removeObserver(ProtocolCommand.protobuf_BattleBegin, new Callback_NetMessage_Handle(CallBack_Protobuf_BattleBegin));
-            Singleton<MessageCenter>.Instance.removeObserver(ProtocolCommand.protobuf_GetCurrentRank, new Callback_NetMessage_Handle(CallBack_Protobuf_GetCurrentRank));
+            Singleton<MessageCenter>.Instance.removeObserver(ProtocolCommand.protobuf_EnterLobby, CallBack_Protobuf_EnterLobby);
+            Singleton<MessageCenter>.Instance.removeObserver(ProtocolCommand.protobuf_LeaveLobby, CallBack_Protobuf_LeaveLobby);
+            Singleton<MessageCenter>.Instance.removeObserver(ProtocolCommand.protobuf_BattleBegin, CallBack_Protobuf_BattleBegin);
+            Singleton<MessageCenter>.Instance.removeObserver(ProtocolCommand.protobuf_GetCurrentRank, CallBack_Protobuf_GetCurrentRank);
 			AnalyticsWrapper.Instance.ClosePage("UIMain");
         }
     }
@@ -214,9 +213,8 @@ public class UITitle : MonoBehaviour
     {
         Singleton<UIMessageBox>.Instance.StopLoadingMessage();
         S2CEnterLobby msg = SocketManager.ProtoBuf_Deserialize<S2CEnterLobby>(_msgData);
-        int matchWillTime = msg.matchWillTime;
         // matchWillTime from the server is handed to the lobby before it is shown.
-        uiLobby.InitInfoData(matchWillTime);
+        uiLobby.InitInfoData(msg.matchWillTime);
         uiLobby.gameObject.SetActive(true);
     }
 
@@ -247,9 +245,8 @@ public class UITitle : MonoBehaviour
     private void CallBack_Protobuf_GetCurrentRank(byte[] _msgData)
     {
         S2CGetCurrentRank msg = SocketManager.ProtoBuf_Deserialize<S2CGetCurrentRank>(_msgData);
-        int type = msg.type;
         // Only kill rankings are cached; other rank types are ignored here.
-        if (type == (int) EnumTopType.EnumTopType_KILL)
+        if (msg.type == (int) EnumTopType.EnumTopType_KILL)
         {
             PlayerData.Instance.currentRankList = msg.rank;
         }
