@@ -486,11 +486,11 @@ public class AIActor : Role {
 		int finalAtkValue = resultAtkValue;
 
 
-		// Slot 6 of weaponIconStateDict holds the worn armour's item id. That item's var2 is the
-		// share of damage the armour absorbs.
-		if (roleData.Durability > 0 && roleData.weaponIconStateDict[6] != string.Empty)
+		// The armour slot holds the worn armour's item id. That item's var2 is the share of damage
+		// the armour absorbs.
+		if (roleData.Durability > 0 && roleData.weaponIconStateDict[RoleData.ArmorSlot] != string.Empty)
 		{
-			string clothid = roleData.weaponIconStateDict[6];
+			string clothid = roleData.weaponIconStateDict[RoleData.ArmorSlot];
 			float defendIncreaseValue = float.Parse(Singleton<DataManager>.Instance.itemDataList.itemDict[clothid].var2);
 
 			// If the armour breaks, its leftover durability absorbs part of the hit. With absorb
@@ -750,10 +750,10 @@ public class AIActor : Role {
 		}
 
 		int index = 0;
-		// Actions 20 to 22 map to bullet index 0 to 2. Any other action uses 0.
-		if ((int)actor.curAction >= 20 && (int)actor.curAction <= 22)
+		// The three attack actions map to bullet index 0 to 2. Any other action uses 0.
+		if (actor.curAction >= EnumRoleAction.ATTACK_1 && actor.curAction <= EnumRoleAction.ATTACK_3)
 		{
-			index = (int)actor.curAction - 20;
+			index = actor.curAction - EnumRoleAction.ATTACK_1;
 		}
 
 		Vector3 muzzle = actor.muzzle;
